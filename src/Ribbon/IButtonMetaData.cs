@@ -1,0 +1,11 @@
+namespace Evleria.Quavolio.SearchPlugin.Ribbon
+{
+    internal interface IButtonMetaData : IRibbonMetaData
+    {
+        string Text { get; }
+
+        string Image { get; }
+
+        string LargeImage { get; }
+    }
+}
