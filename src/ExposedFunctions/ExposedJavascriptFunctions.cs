@@ -158,9 +158,14 @@ namespace Evleria.Quavolio.SearchPlugin.ExposedFunctions
                     return;
                 }
 
-                // On success neither callback is invoked; reject is called only when OpenURL
-                // throws.
+                // Resolves with no value once OpenURL has returned; reject is called only when
+                // OpenURL throws.
                 revitHandler.OpenURL(url);
+
+                if (!resolve.IsDisposed)
+                {
+                    await resolve.ExecuteAsync();
+                }
             }
             catch (Exception ex)
             {
