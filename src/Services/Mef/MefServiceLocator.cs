@@ -64,8 +64,8 @@ namespace Evleria.Quavolio.SearchPlugin.Services.Mef
         private MefServiceLocator(CompositionContainer container)
         {
             this.container = container;
-            this.getAllInstances = this.GetType().GetMethod("GetAllInstances", new Type[] { typeof(Type) });
-            this.getInstance = this.GetType().GetMethod("GetInstance", new Type[] { typeof(Type) });
+            this.getAllInstances = this.GetType().GetMethod("GetAllInstances", Type.EmptyTypes);
+            this.getInstance = this.GetType().GetMethod("GetInstance", Type.EmptyTypes);
             instance = this;
         }
 
