@@ -148,11 +148,11 @@ namespace Evleria.Quavolio.SearchPlugin.Services.EventManager
 
                 queueItems.Enqueue(item);
                 currentEvent.Raise();
-                // Invoke blocks this caller, still holding syncLock, until the dispatcher thread
-                // has run the empty action.
-                revitDispatcher.Invoke(new Action(() => { }));
-
             }
+
+            // Invoke blocks this caller, no longer holding syncLock, until the dispatcher thread
+            // has run the empty action, so Execute on that thread can still take the lock.
+            revitDispatcher.Invoke(new Action(() => { }));
         }
 
         public void Execute(UIApplication app)
