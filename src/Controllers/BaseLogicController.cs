@@ -91,7 +91,11 @@ namespace Evleria.Quavolio.SearchPlugin.Controllers
                 // Wait for the function to be executed
                 act.Completed.WaitOne(-1);
                 act.ReThrowIfNeeded();
-                foreach (var window in activeWindows.Values)
+                // The windows are listed on the dispatcher thread, which alone adds and removes
+                // them.
+                Window[] windows = null;
+                dispatcher.Context.Send(_ => windows = activeWindows.Values.ToArray(), null);
+                foreach (var window in windows)
                 {
                     dispatcher.Context.Send(
                         _ =>
@@ -109,7 +113,8 @@ namespace Evleria.Quavolio.SearchPlugin.Controllers
         public void Run()
         {
             var userSettings = MefServiceLocator.Instance.GetInstance<UserSettings>();
-            var initialUrl = this.configuration.Locales.FirstOrDefault(y => y.Locale.Equals(userSettings.LanguageCode, StringComparison.OrdinalIgnoreCase)).Url;
+            // A language with no configured locale opens the start page of the first locale.
+            var initialUrl = (this.configuration.Locales.FirstOrDefault(y => y.Locale.Equals(userSettings.LanguageCode, StringComparison.OrdinalIgnoreCase)) ?? this.configuration.Locales.First()).Url;
             
             OpenBrowser("Tools", initialUrl);
         }
