@@ -36,6 +36,14 @@ namespace Evleria.Quavolio.SearchPlugin.Views
 
         private void ChromiumView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            // Only the current view model keeps the fullscreen handlers, so one that is replaced
+            // or cleared no longer holds this view or restyles its window.
+            if (e.OldValue is ChromiumViewmodel old)
+            {
+                old.ExitFullscreen -= Cv_ExitFullscreen;
+                old.ToggleFullScreen -= Cv_ToggleFullScreen;
+            }
+
             if (DataContext is ChromiumViewmodel vm)
             {
                 // Cache, cookies and preferences go to one folder under local application data, so
@@ -47,14 +55,18 @@ namespace Evleria.Quavolio.SearchPlugin.Views
                     PersistUserPreferences = true,
                 };
 
-                // Skips wiring when the view model already holds this control, which would
-                // otherwise subscribe events twice and register the "revit" object again.
-                if (vm.Browser == Chromium)
+                vm.Browser = Chromium;
+                vm.ExitFullscreen += Cv_ExitFullscreen;
+                vm.ToggleFullScreen += Cv_ToggleFullScreen;
+
+                // Skips wiring when this control is already wired, for this view model or an
+                // earlier one, which would otherwise subscribe the title twice and register the
+                // "revit" object again.
+                if (Chromium.JavascriptObjectRepository.IsBound("revit"))
                 {
                     return;
                 }
 
-                vm.Browser = Chromium;
                 vm.Browser.DisplayHandler = new DisplayHandler();
                 vm.Browser.DownloadHandler = new DownloadHandler();
                 vm.Browser.MenuHandler = new MenuHandler();
@@ -67,8 +79,6 @@ namespace Evleria.Quavolio.SearchPlugin.Views
                     vm.Browser.RequestContext = new RequestContext(contextSettings);
                 }
 
-                vm.ExitFullscreen += Cv_ExitFullscreen;
-                vm.ToggleFullScreen += Cv_ToggleFullScreen;
                 // The third argument true registers the object for asynchronous binding, so page
                 // script calls its methods as promises.
                 vm.Browser.JavascriptObjectRepository.Register("revit", javascript, true, new BindingOptions());

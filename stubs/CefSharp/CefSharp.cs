@@ -107,6 +107,8 @@ namespace CefSharp
     public interface IJavascriptObjectRepository
     {
         void Register(string name, object objectToBind, bool isAsync, BindingOptions options);
+
+        bool IsBound(string name);
     }
 
     public class BindingOptions

@@ -51,6 +51,8 @@ namespace CefSharp.Wpf
             this.boundObjects[name] = objectToBind;
         }
 
+        public bool IsBound(string name) => this.boundObjects.ContainsKey(name);
+
         public void Dispose()
         {
             this.boundObjects.Clear();
