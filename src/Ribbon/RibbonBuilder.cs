@@ -153,12 +153,12 @@ namespace Evleria.Quavolio.SearchPlugin.Ribbon
         public bool Enabled { get; set; }
 
         /// <summary>
-        /// Order has a getter only and no initializer here, so a separator sorts with Order 0
-        /// within its panel.
+        /// A separator sorts with Order 0 within its panel unless the attribute sets Order.
         /// </summary>
         public int Order
         {
             get;
+            set;
         }
     }
 }
