@@ -24,8 +24,13 @@ namespace Evleria.Quavolio.SearchPlugin.Services.Threading
         {
             // Work on this thread runs with the en-US culture, and the STA apartment matches what
             // WPF controls require.
+            ManualResetEvent started = new ManualResetEvent(false);
             this.dispatchedThread = new Thread(x =>
             {
+                // The dispatcher exists before the constructor returns, so Context and Dispose
+                // always find it.
+                _ = Dispatcher.CurrentDispatcher;
+                started.Set();
                 Dispatcher.Run();
             })
             {
@@ -33,6 +38,7 @@ namespace Evleria.Quavolio.SearchPlugin.Services.Threading
             };
             this.dispatchedThread.SetApartmentState(ApartmentState.STA);
             this.dispatchedThread.Start();
+            started.WaitOne();
         }
 
         public SynchronizationContext Context
