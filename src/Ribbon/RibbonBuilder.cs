@@ -18,11 +18,11 @@ namespace Evleria.Quavolio.SearchPlugin.Ribbon
     {
         public static void BuildRibbon(this UIControlledApplication application)
         {
-            var location = Assembly.GetAssembly(typeof(RibbonBuilder));
+            var assembly = Assembly.GetAssembly(typeof(RibbonBuilder));
 
             // Only the first IRibbonMetaData attribute of a type is kept, so a type with several
             // attributes still yields one entry.
-            var types = (from type in location.GetTypes()
+            var types = (from type in assembly.GetTypes()
                          where type.GetCustomAttributes(true).OfType<IRibbonMetaData>().Count() > 0
                          select new Tuple<Type, IRibbonMetaData>(type, type.GetCustomAttributes(true).OfType<IRibbonMetaData>().FirstOrDefault())).ToList();
 
@@ -50,7 +50,7 @@ namespace Evleria.Quavolio.SearchPlugin.Ribbon
                         // Spaces in the label become line breaks, so "Find Items" shows on two
                         // lines. The assembly path and the full class name let Revit load
                         // commandType as the external command.
-                        PushButton revitButton = (PushButton)panel.AddItem(new PushButtonData(button.Name, button.Text.Replace(" ", Environment.NewLine), location.Location, commandType.FullName));
+                        PushButton revitButton = (PushButton)panel.AddItem(new PushButtonData(button.Name, button.Text.Replace(" ", Environment.NewLine), assembly.Location, commandType.FullName));
 
                         // Implement IExternalCommandAvailibilty in class. Then the PushButton will be enabled/disabled based on the Command Availibility.
                         if (commandType.GetInterfaces().Any(Z => Z.Equals(typeof(IExternalCommandAvailability))))
@@ -66,11 +66,11 @@ namespace Evleria.Quavolio.SearchPlugin.Ribbon
                             {
                                 // Image names are looked up among the assembly's embedded
                                 // resources. An empty name leaves the button's image unset.
-                                revitButton.LargeImage = AssemblyImages.GetEmbeddedImageShortName(location, button.LargeImage);
+                                revitButton.LargeImage = AssemblyImages.GetEmbeddedImageShortName(assembly, button.LargeImage);
                             }
                             if (!String.IsNullOrEmpty(button.Image))
                             {
-                                revitButton.Image = AssemblyImages.GetEmbeddedImageShortName(location, button.Image);
+                                revitButton.Image = AssemblyImages.GetEmbeddedImageShortName(assembly, button.Image);
                             }
 
                             // Enabled and Visible are always copied from the attribute, whether or
@@ -89,18 +89,18 @@ namespace Evleria.Quavolio.SearchPlugin.Ribbon
                     else if (item.Item1.GetCustomAttributes(true).OfType<ComboBoxAttribute>().Count() > 0)
                     {
                         var panel = application.GetRibbonPanel(item.Item2.TabName, item.Item2.PanelName);
-                        var commandType = item.Item1;
-                        var button = commandType.GetCustomAttributes(true).OfType<ComboBoxAttribute>().FirstOrDefault();
-                        var cbd = new ComboBoxData(button.Name);
-                        cbd.LongDescription = button.LongDescription;
+                        var comboBoxType = item.Item1;
+                        var comboBoxAttribute = comboBoxType.GetCustomAttributes(true).OfType<ComboBoxAttribute>().FirstOrDefault();
+                        var cbd = new ComboBoxData(comboBoxAttribute.Name);
+                        cbd.LongDescription = comboBoxAttribute.LongDescription;
 
-                        if (!string.IsNullOrEmpty(button.TooltipImage))
+                        if (!string.IsNullOrEmpty(comboBoxAttribute.TooltipImage))
                         {
-                            cbd.ToolTipImage = AssemblyImages.GetEmbeddedImageShortName(location, button.TooltipImage);
+                            cbd.ToolTipImage = AssemblyImages.GetEmbeddedImageShortName(assembly, comboBoxAttribute.TooltipImage);
                         }
 
-                        cbd.Name = button.Name;
-                        cbd.ToolTip = button.Tooltip;
+                        cbd.Name = comboBoxAttribute.Name;
+                        cbd.ToolTip = comboBoxAttribute.Tooltip;
 
                         var cb = panel.AddItem(cbd) as ComboBox;
                         // The static method named "CurrentChanged" is looked up on every change
@@ -108,18 +108,18 @@ namespace Evleria.Quavolio.SearchPlugin.Ribbon
                         // requires a static method that takes those two arguments.
                         cb.CurrentChanged += (a, e) =>
                         {
-                            commandType.GetMethod("CurrentChanged").Invoke(null, new object[] { a, e });
+                            comboBoxType.GetMethod("CurrentChanged").Invoke(null, new object[] { a, e });
                         };
 
                         // "Options" is invoked as a static, parameterless method and its result is
                         // read as a List<string>.
-                        var options = commandType.GetMethod("Options").Invoke(null, null) as System.Collections.Generic.List<string>;
+                        var options = comboBoxType.GetMethod("Options").Invoke(null, null) as System.Collections.Generic.List<string>;
 
-                        foreach (var item2 in options)
+                        foreach (var option in options)
                         {
                             // Each option string serves as both the member's name and its
                             // displayed text.
-                            ComboBoxMemberData comboBoxMemberData = new ComboBoxMemberData(item2, item2);
+                            ComboBoxMemberData comboBoxMemberData = new ComboBoxMemberData(option, option);
                             cb.AddItem(comboBoxMemberData);
                         }
                     }
