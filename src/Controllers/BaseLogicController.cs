@@ -89,7 +89,7 @@ namespace Evleria.Quavolio.SearchPlugin.Controllers
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // Wait for the function to be executed
-                act.Completed.WaitOne(-1);
+                act.Completed.WaitOne(System.Threading.Timeout.Infinite);
                 act.ReThrowIfNeeded();
                 // The windows are listed on the dispatcher thread, which alone adds and removes
                 // them.
