@@ -140,8 +140,8 @@ namespace Evleria.Quavolio.SearchPlugin
                 RibbonBuilder.BuildRibbon(application);
 
                 Trace.TraceInformation("Translating ribbon using user language settings.");
-                IRibbonLocalisation l = this.mefcontainer.GetExport<IRibbonLocalisation>().Value;
-                l.Translate();
+                IRibbonLocalisation localisation = this.mefcontainer.GetExport<IRibbonLocalisation>().Value;
+                localisation.Translate();
 
                 // WindowController imports these two values by the contract names "REVITUIAPP" and
                 // "CONTENTWINDOW"; the factory yields a new ContentWindow on each call, so every
