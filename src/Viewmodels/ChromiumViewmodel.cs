@@ -80,12 +80,12 @@ namespace Evleria.Quavolio.SearchPlugin.Viewmodels
                 {
                     if (element != null)
                     {
-                        var result = b.EvaluateScriptAsync("if (typeof " + this.configuration.SelectionChangedEvent + " !== 'undefined' && typeof " + this.configuration.SelectionChangedEvent + " === 'function') { " + this.configuration.SelectionChangedEvent + "(" + JsonConvert.SerializeObject(element.ToJson()) + ")}");
+                        b.EvaluateScriptAsync("if (typeof " + this.configuration.SelectionChangedEvent + " !== 'undefined' && typeof " + this.configuration.SelectionChangedEvent + " === 'function') { " + this.configuration.SelectionChangedEvent + "(" + JsonConvert.SerializeObject(element.ToJson()) + ")}");
                     }
                     else
                     {
                         // With no element, the configured page function is called with null.
-                        var result = b.EvaluateScriptAsync("if (typeof " + this.configuration.SelectionChangedEvent + " !== 'undefined' && typeof " + this.configuration.SelectionChangedEvent + " === 'function') { " + this.configuration.SelectionChangedEvent + "(null) }");
+                        b.EvaluateScriptAsync("if (typeof " + this.configuration.SelectionChangedEvent + " !== 'undefined' && typeof " + this.configuration.SelectionChangedEvent + " === 'function') { " + this.configuration.SelectionChangedEvent + "(null) }");
                     }
                 }
             }, null);
