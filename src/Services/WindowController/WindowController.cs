@@ -42,9 +42,8 @@ namespace Evleria.Quavolio.SearchPlugin.Services.WindowController
             _ = new WindowInteropHelper(activeWindow) { Owner = app.MainWindowHandle };
 
             // add a close event to all view models, when set
-            if (vm is ChromiumViewmodel)
+            if (vm is ChromiumViewmodel browserVm)
             {
-                ChromiumViewmodel browserVm = vm as ChromiumViewmodel;
                 // By close time Browser has been set by ChromiumView, which happens when
                 // DataContext is assigned below.
                 vm.CloseRequested += (s, e) =>
